@@ -1,4 +1,4 @@
-namespace JalvoRio.PowerPointAddIn
+namespace JalvoRio.PowerPointAddIn.CustomUI
 {
     using AutoUpdaterDotNET;
     using Microsoft.Office.Core;
@@ -319,6 +319,11 @@ namespace JalvoRio.PowerPointAddIn
                 Trace.TraceError("Error");
             }
             Trace.TraceError(args.Message);
+            // An error ends the validation, so validRibbonXml refuses the XML.
+            if (args.Severity == XmlSeverityType.Error)
+            {
+                throw args.Exception;
+            }
         }
 
         /// <summary>

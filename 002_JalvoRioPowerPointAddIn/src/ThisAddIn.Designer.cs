@@ -13,6 +13,10 @@ namespace JalvoRio.PowerPointAddIn
     [global::Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObjectAttribute(0)]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
+        internal Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
+        private global::System.Object missing;
+        internal Microsoft.Office.Interop.PowerPoint.Application Application;
+
         #region Infrastructure Methods
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -161,5 +165,46 @@ namespace JalvoRio.PowerPointAddIn
             base.OnShutdown();
         }
         #endregion
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
+    internal sealed partial class Globals
+    {
+        private Globals()
+        {
+        }
+
+        private static ThisAddIn _ThisAddIn;
+        private static global::Microsoft.Office.Tools.Factory _factory;
+        private static ThisRibbonCollection _ThisRibbonCollection;
+
+        internal static ThisAddIn ThisAddIn
+        {
+            get { return _ThisAddIn; }
+            set { _ThisAddIn = value; }
+        }
+
+        internal static global::Microsoft.Office.Tools.Factory Factory
+        {
+            get { return _factory; }
+            set
+            {
+                _factory = value;
+                _ThisRibbonCollection = null;
+            }
+        }
+
+        internal static ThisRibbonCollection Ribbons
+        {
+            get
+            {
+                if ((_ThisRibbonCollection == null))
+                {
+                    _ThisRibbonCollection = new ThisRibbonCollection(_factory.GetRibbonFactory());
+                }
+                return _ThisRibbonCollection;
+            }
+        }
     }
 }

@@ -20,6 +20,63 @@ namespace JalvoRio.PowerPointAddIn
 {
     partial class ThisAddIn
     {
+        private AppDomain domain;
+        private volatile bool presenting = false;
+        internal AdapterShim Adapter;
+        private System.Threading.Timer updateTimer;
+
+        private void ThisAddIn_Startup(object sender, System.EventArgs e)
+        {
+            // ReloadBinaries posts the restart of the component through this context.
+            asyncRestart = SynchronizationContext.Current;
+            try
+            {
+                FindAdapter();
+                if (Adapter != null && Adapter.hasAdaptee)
+                {
+                    CheckAdapterState();
+                }
+            }
+            catch (Exception err)
+            {
+                Trace.TraceError("Failed to start the adapter");
+                Trace.TraceError(err.Message);
+            }
+
+            try
+            {
+                this.Application.SlideSelectionChanged += Application_SlideSelectionChanged;
+                this.Application.PresentationBeforeSave += Application_PresentationBeforeSave;
+                this.Application.SlideShowBegin += Application_SlideShowBegin;
+                this.Application.SlideShowEnd += Application_SlideShowEnd;
+                this.Application.SlideShowNextSlide += Application_SlideShowNextSlide;
+                this.Application.PresentationOpen += Application_PresentationOpen;
+            }
+            catch (Exception err)
+            {
+                Trace.TraceError(err.Message);
+            }
+
+            try
+            {
+                if (AllowUpdates())
+                {
+                    var updater = AutoUpdater.Instance();
+                    updater.UpdateReady += UpdateReady;
+                    updater.UpdateAvailable += ShowUpdateButton;
+                    updater.AssembliesReplaced += ReloadBinaries;
+                    updater.Start(global::JalvoRio.PowerPointAddIn.Properties.Settings.Default.appcast_url);
+                    int interval = global::JalvoRio.PowerPointAddIn.Properties.Settings.Default.update_interval * 1000;
+                    updateTimer = new System.Threading.Timer(CheckUpdateStatus, null, interval, interval);
+                }
+            }
+            catch (Exception err)
+            {
+                Trace.TraceError("Failed to start the updater");
+                Trace.TraceError(err.Message);
+            }
+        }
+
         private void Application_SlideSelectionChanged(PowerPoint.SlideRange SlideRange)
         {
             try
@@ -360,7 +417,7 @@ namespace JalvoRio.PowerPointAddIn
 
             Adapter.Setup(addIn, ribbonFactory, tabs.ToArray(), groups.ToArray(), controls.ToArray());
 
-            IntPtr jalvoRioRibbon = Adapter.AdapteeRibbon;
+            IAdaptee jalvoRioRibbon = Adapter.AdapteeRibbon;
 
             // Click handlers are wrapped only after Setup, because the component assigns them
             // during Setup.
