@@ -13,8 +13,6 @@ namespace JalvoRio.AwesomiumContainer {
     using JalvoRio.ErrorHandler;
     using JalvoRio.WCFContracts;
 
-    using SharpBrake.Serialization;
-
     [ServiceBehavior(
          ConcurrencyMode         = ConcurrencyMode.Multiple,
          InstanceContextMode     = InstanceContextMode.Single)]
@@ -122,6 +120,7 @@ namespace JalvoRio.AwesomiumContainer {
         }
 
         public void Login(CookieInfo info) {
+            SetCookie(info);
             ReloadViews();
             RefreshRemoteControl();
         }
@@ -527,7 +526,7 @@ namespace JalvoRio.AwesomiumContainer {
         }
 
         private void StartCefSharp(string proxy, string officeVersion) {
-            Trace.TraceInformation("Starting CefSharp with proxy {0}");
+            Trace.TraceInformation("Starting CefSharp with proxy {0}", proxy);
             this.proxy          = proxy;
             var settings        = new CefSettings {
                 BrowserSubprocessPath = "CefSharp.BrowserSubprocess.exe",
@@ -539,6 +538,13 @@ namespace JalvoRio.AwesomiumContainer {
                     {"enable-media-stream", "1"}
                 }
             };
+            if (!string.IsNullOrEmpty(proxy)) {
+                settings.CefCommandLineArgs.Add("proxy-server", proxy);
+            }
+            settings.RegisterScheme(new CefCustomScheme {
+                SchemeName              = ErrorSchemeHandlerFactory.SchemeName,
+                SchemeHandlerFactory    = new ErrorSchemeHandlerFactory()
+            });
 #if DEBUG
             settings.RemoteDebuggingPort = 8088;
 #endif

@@ -240,16 +240,25 @@ namespace JalvoRio.AwesomiumContainer
             }
             else
             {
-                view = new MainView(Window, Handler)
-                {
-                    DataContext = new MainViewModel(url)
-                };
+                view = createWpfMainView(url);
             }
             if (view == null)
             {
                 throw new ArgumentNullException("Failed to create a Browser Tab");
             }
             return view;
+        }
+
+        /// <summary>
+        /// Builds the WPF view in a method of its own, so that the prototype path above never
+        /// compiles a reference to WPF (a runtime without WPF can still use the model).
+        /// </summary>
+        private IMainView createWpfMainView(string url)
+        {
+            return new MainView(Window, Handler)
+            {
+                DataContext = new MainViewModel(url)
+            };
         }
         #endregion
 
