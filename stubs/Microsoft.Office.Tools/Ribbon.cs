@@ -15,12 +15,6 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public class RibbonControlEventArgs : EventArgs
     {
-        public RibbonControlEventArgs(RibbonControl control)
-        {
-            Control = control;
-        }
-
-        public RibbonControl Control { get; private set; }
     }
 
     public class RibbonUIEventArgs : EventArgs
@@ -126,7 +120,6 @@ namespace Microsoft.Office.Tools.Ribbon
         }
 
         public IList<RibbonControl> Items { get; private set; }
-        public string Label { get; set; }
         public bool Visible { get; set; }
     }
 
@@ -182,7 +175,7 @@ namespace Microsoft.Office.Tools.Ribbon
 
         internal void Invoke(RibbonButton button)
         {
-            if (controlAction != null) controlAction(button, new RibbonControlEventArgs(button));
+            if (controlAction != null) controlAction(button, new RibbonControlEventArgs());
         }
     }
 }
