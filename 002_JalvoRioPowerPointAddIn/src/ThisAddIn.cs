@@ -32,7 +32,7 @@ namespace JalvoRio.PowerPointAddIn
             try
             {
                 FindAdapter();
-                if (Adapter != null && Adapter.hasAdaptee)
+                if (Adapter != null)
                 {
                     CheckAdapterState();
                 }
