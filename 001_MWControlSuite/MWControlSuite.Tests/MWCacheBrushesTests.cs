@@ -131,6 +131,9 @@ namespace MWControlSuite.Tests
 
 			Assert.Null(MWCacheBrushes.GetBrushUsingHashKey("SOLID\n255,2,x,4"));
 			Assert.Null(MWCacheBrushes.GetBrushUsingHashKey("SOMETHING ELSE"));
+			string badFocus = MWCacheBrushes.GetBrushHashKey(Bounds, Color.Red, Color.Blue, LinearGradientMode.Horizontal, 1.5f, 1f);
+			Assert.Null(new MWCacheBrushes().GetBrush(badFocus));
+			Assert.Null(MWCacheBrushes.GetBrushUsingHashKey(MWCacheBrushes.GetBrushHashKey(Bounds, Color.Red, Color.Blue, 0f, new float[] { 0f, 1f, 0f }, new float[] { 0f, 1f })));
 
 			Assert.Equal(Color.Empty, MWCacheBrushes.ParseColor("1,2,3"));
 			Assert.Equal(Color.Empty, MWCacheBrushes.ParseColor("1,2,3,4,5"));

@@ -741,12 +741,13 @@ namespace MWControlSuite
 		/// <param name="strBrushHashKey">Brush hash key.</param>
 		public void ClearBrush(string strBrushHashKey)
 		{
-			// The brush is disposed and then removed from the table. A null entry would throw in
-			// Dispose here.
+			// The brush is disposed and then removed from the table. A null entry, left by a key
+			// that failed to parse, is only removed.
 			if(htBrushes.Contains(strBrushHashKey))
 			{
 				Brush br = htBrushes[strBrushHashKey] as Brush;
-				br.Dispose();
+				if(br != null)
+					br.Dispose();
 				htBrushes.Remove(strBrushHashKey);
 			}
 		}
@@ -1366,6 +1367,11 @@ namespace MWControlSuite
 			}
 			catch
 			{
+				// A key that fails part-way, such as a shape or blend that is refused, gives no
+				// brush rather than one built without it.
+				if(br != null)
+					br.Dispose();
+				br = null;
 			}
 			return br;
 		}
