@@ -204,6 +204,7 @@ namespace JalvoRio.AwesomiumContainer
             // The cache is cleared together with the list so that no address maps to an index that
             // no longer exists.
             tabsCache.Clear();
+            indexOfCurrent = -1;
             CurrentView = null;
         }
 

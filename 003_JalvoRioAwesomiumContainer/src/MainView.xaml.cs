@@ -18,7 +18,7 @@ namespace JalvoRio.AwesomiumContainer
             Init();
         }
 
-        public MainView(AppWindow window, IRequestHandler handler):this()
+        public MainView(AppWindow window, IRequestHandler handler)
         {
             Window = window;
             Handler = handler;
@@ -28,7 +28,7 @@ namespace JalvoRio.AwesomiumContainer
         private void Init()
         {
             InitializeComponent();
-            webView.RequestHandler = new RequestHandler();
+            webView.RequestHandler = Handler ?? new RequestHandler();
             // "presentation" is exposed only when this view is built inside a WCF call. The call's
             // channel is used as the plugin server.
             if (OperationContext.Current != null &&
