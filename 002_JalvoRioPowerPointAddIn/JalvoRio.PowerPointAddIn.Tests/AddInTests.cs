@@ -189,6 +189,22 @@ namespace JalvoRio.PowerPointAddIn.Tests
         }
 
         [Fact]
+        public void AnUpdatePutOffByALongSlideShowStillStartsAfterIt()
+        {
+            MachineKey().DeleteValue("DisableUpdate");
+            UserKey().SetValue("AutoUpdate", 1);
+            ThisAddIn addIn = Start(LoadedShim());
+            Action tick = () => Call(addIn, "CheckUpdateStatus", (object)null);
+
+            AutoUpdater.Instance().RaiseUpdateReady();
+            Application.RaiseSlideShowBegin(new PowerPoint.SlideShowWindow());
+            for (int i = 0; i < 60; i++) tick();
+            Application.RaiseSlideShowEnd(new PowerPoint.Presentation());
+            for (int i = 0; i < Properties.Settings.Default.max_update_interval; i++) tick();
+            Assert.Contains("asked to start the update", TraceText);
+        }
+
+        [Fact]
         public void AnUpdateIsShownWhenFoundAndStartsOnlyWhenReadyAndAllowed()
         {
             MachineKey().DeleteValue("DisableUpdate");
@@ -205,6 +221,12 @@ namespace JalvoRio.PowerPointAddIn.Tests
             Call(addIn, "CheckUpdateStatus", (object)null);
             Assert.DoesNotContain("asked to start the update", TraceText);
             Assert.False(Ribbon.groupUpdate.Visible);
+
+            UserKey().SetValue("AutoUpdate", 1);
+            addIn = Start();
+            AutoUpdater.Instance().RaiseUpdateReady();
+            Call(addIn, "CheckUpdateStatus", (object)null);
+            Assert.Contains("asked to start the update", TraceText);
         }
 
         [Fact]

@@ -75,10 +75,7 @@ namespace JalvoRio.PowerPointAddIn
 
 
                 };
-            using (this.tracer)
-            {
-                Trace.Listeners.Add(this.tracer);
-            }
+            Trace.Listeners.Add(this.tracer);
         }
 
         #region Load Adaptee
@@ -98,6 +95,7 @@ namespace JalvoRio.PowerPointAddIn
             if (installDir != null)
             {
                 path = (string)installDir.GetValue(installDirKey);
+                installDir.Close();
             }
 
             // System install
@@ -105,6 +103,7 @@ namespace JalvoRio.PowerPointAddIn
             if (installDir != null)
             {
                 var tmp = (string)installDir.GetValue(installDirKey);
+                installDir.Close();
                 path = string.IsNullOrEmpty(tmp) ? path : tmp;
             }
 
@@ -116,7 +115,7 @@ namespace JalvoRio.PowerPointAddIn
                 {
                     // Takes the text after the first '=', e.g. '/bririria_path=C:\dev\out' gives
                     // 'C:\dev\out'.
-                    path = args[i].Split('=')[1];
+                    path = args[i].Split(new[] { '=' }, 2)[1];
                     break;
                 }
             }
@@ -182,7 +181,8 @@ namespace JalvoRio.PowerPointAddIn
         public void UnLoad()
         {
             // Proxies into the domain, Remote included, stop working after this.
-            AppDomain.Unload(domain);
+            if (domain != null)
+                AppDomain.Unload(domain);
         }
     }
 }

@@ -220,6 +220,7 @@ namespace JalvoRio.PowerPointAddIn
                 {
                     key.SetValue("AutoUpdate", 1);
                 }
+                key.Close();
             }
             // The button is disabled and relabelled here, and nothing in this class re-enables it.
             buttonUpdate.Enabled = false;

@@ -103,6 +103,7 @@ namespace JalvoRio.PowerPointAddIn.CustomUI
                         {
                             key.SetValue("AutoUpdate", 1);
                         }
+                        key.Close();
                     }
 
                     // The button is disabled and relabelled before the dialogs open.

@@ -83,6 +83,7 @@ namespace JalvoRio.PowerPointAddIn
             {
                 IntPtr slideRange = Marshal.GetIUnknownForObject(SlideRange);
                 Adapter.SlideSelectionChanged(slideRange);
+                Marshal.Release(slideRange);
                 Trace.TraceInformation("Slide selection changed");
             }
             catch (Exception err)
@@ -188,11 +189,12 @@ namespace JalvoRio.PowerPointAddIn
             int updateSetting = 0;
             try
             {
-                var updateCheck = Registry.CurrentUser.OpenSubKey(@"Software\JalvoRio", true);
-
-                // A missing key throws here and a missing value reads as -1. Both end up as false,
-                // so only an explicit value of 1 allows automatic updates.
-                updateSetting = (int)updateCheck.GetValue("AutoUpdate", -1);
+                using (var updateCheck = Registry.CurrentUser.OpenSubKey(@"Software\JalvoRio", true))
+                {
+                    // A missing key throws here and a missing value reads as -1. Both end up as
+                    // false, so only an explicit value of 1 allows automatic updates.
+                    updateSetting = (int)updateCheck.GetValue("AutoUpdate", -1);
+                }
             }catch(Exception e)
             {
                 Trace.TraceError("Failed checking autoupdate registry key");
@@ -214,12 +216,13 @@ namespace JalvoRio.PowerPointAddIn
             if (updateReady && CanAutoUpdate() && currentCheck == nextCheck)
             {
                 
-                // While presenting, currentCheck doubles, for example 1, 2, 4, 8, until it reaches
-                // the maximum. That is how long the update is put off.
+                // While presenting, currentCheck doubles, for example 1, 2, 4, 8, 16, as long as the
+                // doubled value stays below the maximum, so nextCheck still comes round to it. That
+                // is how long the update is put off.
                 if (presenting)
                 {
                     //We do not autoupdate while presenting 
-                    if (currentCheck < maxUpdateInterval)
+                    if (currentCheck + currentCheck < maxUpdateInterval)
                         currentCheck += currentCheck;
                     Trace.TraceInformation("Trying to update in " + currentCheck + "mins");
                 }
@@ -238,7 +241,8 @@ namespace JalvoRio.PowerPointAddIn
                     }catch(Exception){}
 
                     Trace.TraceInformation("Starting autoupdate");
-                    Adapter.Shutdown();
+                    if (Adapter != null)
+                        Adapter.Shutdown();
                     AutoUpdater.AutoStartUpdate();
                     // The flag is cleared so that the update is started only once per ready
                     // notification.
@@ -311,6 +315,7 @@ namespace JalvoRio.PowerPointAddIn
             {
                 //Get installation directory of the powerpoint adaptee
                 path = (string)rk.GetValue("InstallDir");
+                rk.Close();
 
             }
             //Check local machine too; it takes precedence when set
@@ -319,6 +324,7 @@ namespace JalvoRio.PowerPointAddIn
             if (rkml != null)
             {
                 string temp = (string)(rkml.GetValue("InstallDir"));
+                rkml.Close();
                 // A non-empty machine-wide InstallDir overrides the per-user one.
                 path = (!string.IsNullOrEmpty(temp)) ? temp : path;
             }
@@ -332,7 +338,7 @@ namespace JalvoRio.PowerPointAddIn
                     // A command-line argument of the form /bririria_path=dir overrides both
                     // registry values. The first such argument wins, and only the text after the
                     // first '=' is used.
-                    path = Environment.GetCommandLineArgs()[i].Split('=')[1];
+                    path = Environment.GetCommandLineArgs()[i].Split(new[] { '=' }, 2)[1];
                     break;
                 }
             }
@@ -461,6 +467,7 @@ namespace JalvoRio.PowerPointAddIn
             if (rk != null)
                 {
                     disableUpdates = (int)rk.GetValue("DisableUpdate", 0);
+                    rk.Close();
 
                 }
             return disableUpdates == 0;
