@@ -1,436 +1,386 @@
-namespace JalvoRio.PowerPointAddIn.CustomUI
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Reflection;
+using AutoUpdaterDotNET;
+using Microsoft.Office.Core;
+using Microsoft.Office.Tools.Ribbon;
+using Microsoft.Win32;
+
+namespace JalvoRio.PowerPointAddIn
 {
-    using AutoUpdaterDotNET;
-    using Microsoft.Office.Core;
-    using stdole;
-    using System;
-    using System.Collections.Concurrent;
-    using System.Diagnostics;
-    using System.Drawing;
-    using System.IO;
-    using System.Runtime.InteropServices;
-    using System.Runtime.Remoting.Lifetime;
-    using System.Text.RegularExpressions;
-    using System.Xml;
-    using System.Xml.Schema;
-
-
-    /// <summary>
-    /// Singleton that holds all ribbon state in one table. Values are keyed 'id!property' and click
-    /// actions 'id?function'.
-    /// </summary>
-    [ComVisible(true)]
-    [Serializable]
-    public class Ribbon : MarshalByRefObject, IRibbonExtensibility, Interface.IRibbon
+    public partial class Ribbon : RibbonBase
     {
-        private static Ribbon instance;
+        private IContainer components = null;
 
-        private static readonly object padlock = new object();
+        internal RibbonTab peTab;
+        internal RibbonGroup group1;
+        internal RibbonGroup group2;
+        internal RibbonGroup groupUpdate;
+        internal RibbonButton mypolls;
+        internal RibbonButton logout;
+        internal RibbonButton login;
+        internal RibbonButton settingsButton;
+        internal RibbonButton aboutButton;
+        internal RibbonButton buttonUpdate;
+        internal RibbonButton[] extraButtons;
 
-        private ConcurrentDictionary<string, object> binding;
-        private IRibbonUI ribbonUI;
-
-        public static Ribbon Instance
+        public Ribbon()
+            : base(Globals.Factory.GetRibbonFactory())
         {
-            get
+            InitializeComponent();
+        }
+
+        public void SetupProxyEvents()
+        {
+            if (Globals.ThisAddIn.Adapter != null)
             {
-                // Locked so two threads can't each create a Ribbon with its own table.
-                lock (padlock)
+                // Runs only when an Adapter exists. It reads the private "properties" and
+                // "controlAction" fields of the Office tools ribbon types. If either name is
+                // absent, GetField returns null and the next GetValue throws.
+                foreach (RibbonButton button in Globals.Ribbons.Ribbon.extraButtons)
                 {
-                    if (instance == null)
-                        instance = new Ribbon();
-                }
-                return instance;
-            }
-        }
-
-        private Ribbon()
-        {
-            this.binding = new ConcurrentDictionary<string, object>();
-        }
-
-        public IRibbonUI RibbonUI
-        {
-            get { return this.ribbonUI; }
-            set { this.ribbonUI = value; }
-        }
-
-        #region IRibbonExtensibility Members
-
-        /// <summary>
-        /// An empty string comes back when the XML fails the schema check, so no custom ribbon is
-        /// shown.
-        /// </summary>
-        public string GetCustomUI(string ribbonID)
-        {
-            
-            var ribbonXml = Adapter.Instance.Remote.RibbonXml();
-            Trace.TraceInformation("Loading ribbon " + ribbonXml);
-            if (this.validRibbonXml(ribbonXml))
-            {
-                return ribbonXml;
-            }
-            return "";
-        }
-        #endregion
-
-        public void Load(IRibbonUI ribbonUI)
-        {
-            try
-            {
-                this.RibbonUI = ribbonUI;
-                // Makes Office re-query every control's callbacks.
-                this.RibbonUI.Invalidate();
-
-                // RibbonUI is set above, so each Set below also invalidates its control.
-                Instance.Set("#actions.visible", false);
-                Instance.Set("#update.visible", false);
-                Instance.Set("#update.enabled", true);
-                Instance.Set("#update.label", "Update");
-                Instance.Set("#update.onclick", new Action(() =>
-                {
-                    var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\JalvoRio", true);
-                    Trace.TraceInformation("Updating BririRia");
-                    // Stays 0 when the registry key is missing, which skips the first-run prompt
-                    // below.
-                    var autoUpdate = 0;
-                    if (key != null)
+                    foreach (EventInfo eventInfo in typeof(RibbonButton).GetEvents())
                     {
-                        // A value of -1 means it was never set. Storing 1 means the prompt dialog
-                        // shows only on this first update.
-                        autoUpdate = (int)key.GetValue("AutoUpdate", -1);
-                        if (autoUpdate == -1)
+                        object properties = button.GetType().GetField("properties", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button);
+                        FieldInfo controlActionField = properties.GetType().GetField("controlAction", BindingFlags.Instance | BindingFlags.NonPublic);
+                        object myClickEvent = controlActionField.GetValue(properties);
+                        if (myClickEvent != null)
                         {
-                            key.SetValue("AutoUpdate", 1);
+                            // The existing click handler is replaced by a wrapper that calls it
+                            // with null event args and traces any exception instead of passing it
+                            // on.
+                            button.Click -= (RibbonControlEventHandler)myClickEvent;
+                            button.Click += (object o, RibbonControlEventArgs args) =>
+                            {
+                                try
+                                {
+                                    ((MulticastDelegate)myClickEvent).DynamicInvoke(new object[] { o, null });
+                                }
+                                catch (Exception ex)
+                                {
+                                    Trace.TraceError(ex.Message);
+                                }
+                            };
                         }
-                        key.Close();
                     }
-
-                    // The button is disabled and relabelled before the dialogs open.
-                    Instance.Set("#update.enabled", false);
-                    Instance.Set("#update.label", "Updating");
-                    if (Adapter.Instance.Remote != null)
-                    {
-                        // Shutdown runs on a worker task so the click doesn't wait on the remote
-                        // domain.
-                        var shutdownTask = new System.Threading.Tasks.Task(() => { Adapter.Instance.Remote.Shutdown(); });
-                        shutdownTask.Start();
-                    }
-                    if (autoUpdate == -1)
-                    {
-                        AutoUpdater.Instance().ShowAutoUpdateDialog();
-                        AutoUpdater.Instance().ShowDownloadDialog();
-                    }
-                    else
-                    {
-                        AutoUpdater.Instance().ShowDownloadDialog();
-                    }
-                }));
-                Instance.Set("#update.image", Properties.Resources.update);
-                Instance.Set("#settings.onclick", new Action(() =>
-                {
-                    var settingsDialog = new SettingsForm();
-                    settingsDialog.ShowDialog();
-                }));
-                Instance.Set("#settings.image", Properties.Resources.gear);
-            }
-            catch (Exception e)
-            {
-                Trace.TraceError("Load ribbon failed: {0}", e.Message);
-            }
-        }
-
-        public void OnAction(IRibbonControl control)
-        {
-            try
-            {
-                Action action = null;
-                // Looks up 'id?onclick'. A control with no stored action does nothing.
-                Ribbon.Instance.Get(control.Id + "?onclick", out action);
-                if (action != null)
-                {
-                    action();
                 }
             }
-            catch (Exception e)
-            {
-                Trace.TraceError("OnAction for control {0}: {1}", control.Id, e.Message);
-            }
         }
 
-        public stdole.IPictureDisp GetImage(Microsoft.Office.Core.IRibbonControl control)
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Each step has its own try, so a failing login-state notification still lets the tab
+        /// label be adjusted.
+        /// </summary>
+        private void Ribbon1_Load(object sender, RibbonUIEventArgs e)
         {
             try
             {
-                Bitmap btm = null;
-                Ribbon.Instance.Get(control.Id + "!image", out btm);
-                if (btm != null)
+                if (Globals.ThisAddIn.Adapter != null)
                 {
-                    return OleConverter.ImageToPictureDisp(btm);
+                    Globals.ThisAddIn.Adapter.FireLoginStateChanged(this);
                 }
             }
-            catch (Exception e)
+            catch (Exception ex)
             {
-                Trace.TraceError("GetImage for control {0}: {1}", control.Id, e.Message);
+                Trace.TraceError(ex.Message);
             }
-            // Fallback image when nothing is stored or the conversion throws.
-            return OleConverter.ImageToPictureDisp(Properties.Resources.gear);
-        }
-
-        public bool GetEnabled(IRibbonControl control)
-        {
             try
             {
-                bool result;
-                // A missing key makes the unboxing cast throw, and the catch below then returns
-                // true.
-                Ribbon.Instance.Get(control.Id + "!enabled", out result);
-                return result;
-            }
-            catch (System.Exception e)
-            {
-                Trace.TraceError("GetEnabled for control {0}: {1}", control.Id, e.Message);
-            }
-            return true;
-        }
-
-        public bool GetVisible(IRibbonControl control)
-        {
-            try
-            {
-                bool result;
-                // Same fallback as GetEnabled: no stored value means visible.
-                Ribbon.Instance.Get(control.Id + "!visible", out result);
-                return result;
-            }
-            catch (System.Exception e)
-            {
-                Trace.TraceError("GetVisible for control {0}: {1}", control.Id, e.Message);
-            }
-            return true;
-        }
-
-        public string GetLabel(IRibbonControl control)
-        {
-            try
-            {
-                string label = null;
-                Ribbon.Instance.Get(control.Id + "!label", out label);
-                if (label != null)
+                // Only the exact version string "15.0" uppercases the label; every other version
+                // keeps it as set.
+                if (Globals.ThisAddIn.Application.Version == "15.0")
                 {
-                    return label;
+                    peTab.Label = peTab.Label.ToUpper();
                 }
             }
-            catch (Exception e)
+            catch (Exception ex)
             {
-                Trace.TraceError("GetLabel: " + e.Message);
+                Trace.TraceError(ex.Message);
             }
-            // An empty label when nothing is stored or the lookup throws.
-            return "";
-        }
-
-        #region Helpers
-        /// <summary>
-        /// Keys are '#' followed by letters, dots and hyphens only. Digits fail the check.
-        /// </summary>
-        private bool validKey(string key)
-        {
-            var regex = new Regex(@"^#[a-zA-Z\.-]+$");
-            var match = regex.Match(key);
-            if (!match.Success)
-                Trace.TraceInformation("Incorrect ribbon id format");
-            return match.Success;
         }
 
         /// <summary>
-        /// x counts parts from the end. For '#update.visible', x=0 gives 'visible' and x=1 gives
-        /// '#update'. Keys need at least one dot.
+        /// Each click handler does nothing without an Adapter and only traces exceptions, so none
+        /// reaches the host.
         /// </summary>
-        private string getKeyAtReverseIndex(string key, int x)
+        private void mypolls_Click(object sender, RibbonControlEventArgs e)
         {
-            if (this.validKey(key))
-            {
-                var keyParts = key.Split('.');
-                return keyParts[keyParts.Length - 1 - x];
-            }
-            return "";
-        }
-        private string getIdFromKey(string key)
-        {
-            return this.getKeyAtReverseIndex(key, 1).Substring(1); // Names have '#' at the start of them so we take them off
-        }
-
-        private string getFunctionFromKey(string key)
-        {
-            return this.getKeyAtReverseIndex(key, 0);
-        }
-
-        /// <summary>
-        /// Type and function are the same last part of the key.
-        /// </summary>
-        private string getTypeFromKey(string key)
-        {
-            return this.getFunctionFromKey(key);
-        }
-
-
-
-        private bool validRibbonXml(string ribbonXml)
-        {
-            XmlDocument doc = new XmlDocument();
-            // With no resolver, DTDs and external entities are not fetched.
-            doc.XmlResolver = null;
-            doc.LoadXml(ribbonXml);
-            XmlSchemaSet schemaSet = new XmlSchemaSet();
-            // Validates against the 2006 customUI schema stored as the customui12 resource.
-            schemaSet.Add("http://schemas.microsoft.com/office/2006/01/customui", XmlReader.Create(new StringReader(Properties.Resources.customui12)));
-            doc.Schemas = schemaSet;
-
             try
             {
-                doc.Validate(new ValidationEventHandler(ValidationEventHandler));
+                if (Globals.ThisAddIn.Adapter != null)
+                {
+                    Globals.ThisAddIn.Adapter.AdapteeRibbon.Polls();
+                }
             }
-            catch (XmlException e)
+            catch (Exception ex)
             {
-                Trace.TraceError("XmlDocumentValidationExample.XmlException: {0}", e.Message);
-                return false; ;
+                Trace.TraceError(ex.Message);
             }
-            catch (XmlSchemaValidationException e)
-            {
-                Trace.TraceError("XmlDocumentValidationExample.XmlSchemaValidationException: {0}", e.Message);
-                return false; ;
-            }
-            catch (Exception e)
-            {
-                Trace.TraceError("XmlDocumentValidationExample.Exception: {0}", e.Message);
-                return false;
-            }
-            return true;
         }
 
-        // Display any validation errors.
-        private static void ValidationEventHandler(object sender, ValidationEventArgs args)
+        private void pasteurl_Click(object sender, RibbonControlEventArgs e)
         {
-            if (args.Severity == XmlSeverityType.Warning)
+            try
             {
-                Trace.TraceError("Warning");
+                if (Globals.ThisAddIn.Adapter != null)
+                {
+                    Globals.ThisAddIn.Adapter.AdapteeRibbon.Paste();
+                }
             }
-            else if (args.Severity == XmlSeverityType.Error)
+            catch (Exception ex)
             {
-                Trace.TraceError("Error");
+                Trace.TraceError(ex.Message);
             }
-            Trace.TraceError(args.Message);
-            // An error ends the validation, so validRibbonXml refuses the XML.
-            if (args.Severity == XmlSeverityType.Error)
+        }
+
+        private void logout_Click(object sender, RibbonControlEventArgs e)
+        {
+            try
             {
-                throw args.Exception;
+                if (Globals.ThisAddIn.Adapter != null)
+                {
+                    Globals.ThisAddIn.Adapter.AdapteeRibbon.Logout();
+                }
             }
+            catch (Exception ex)
+            {
+                Trace.TraceError(ex.Message);
+            }
+        }
+
+        private void login_Click(object sender, RibbonControlEventArgs e)
+        {
+            try
+            {
+                if (Globals.ThisAddIn.Adapter != null)
+                {
+                    Globals.ThisAddIn.Adapter.AdapteeRibbon.Login();
+                }
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError(ex.Message);
+            }
+        }
+
+        private void settingsButton_Click(object sender, RibbonControlEventArgs e)
+        {
+            try
+            {
+                SettingsForm settingsForm = new SettingsForm();
+                settingsForm.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError(ex.Message);
+            }
+        }
+
+        private void aboutButton_Click(object sender, RibbonControlEventArgs e)
+        {
+            try
+            {
+                if (Globals.ThisAddIn.Adapter != null)
+                {
+                    Properties.Settings settings = Properties.Settings.Default;
+                    // About receives the inverse of the show_autoupdate setting.
+                    Globals.ThisAddIn.Adapter.AdapteeRibbon.About(!settings.show_autoupdate);
+                }
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError(ex.Message);
+            }
+        }
+
+        private void buttonUpdate_Click(object sender, RibbonControlEventArgs e)
+        {
+            // The key is opened writable. If it is missing, autoUpdate stays 0 and only the
+            // download dialog is shown.
+            RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\JalvoRio", true);
+            Trace.TraceInformation("Updating BririRia");
+            int autoUpdate = 0;
+            if (key != null)
+            {
+                // A missing value reads as -1 and is stored as 1. The local stays -1, so this
+                // click still shows the auto-update dialog first.
+                autoUpdate = (int)key.GetValue("AutoUpdate", -1);
+                if (autoUpdate == -1)
+                {
+                    key.SetValue("AutoUpdate", 1);
+                }
+                key.Close();
+            }
+            // The button is disabled and relabelled here, and nothing in this class re-enables it.
+            buttonUpdate.Enabled = false;
+            buttonUpdate.Label = "Updating";
+            if (Globals.ThisAddIn.Adapter != null)
+            {
+                // The adapter is shut down before any updater dialog opens.
+                Globals.ThisAddIn.Adapter.Shutdown();
+            }
+            if (autoUpdate == -1)
+            {
+                AutoUpdater.Instance().ShowAutoUpdateDialog();
+                AutoUpdater.Instance().ShowDownloadDialog();
+                return;
+            }
+            AutoUpdater.Instance().ShowDownloadDialog();
         }
 
         /// <summary>
-        /// Bitmap is a MarshalByRefObject. The sponsor keeps renewing its remoting lease so a
-        /// bitmap used across domains stays connected. An unmarshaled bitmap has no lease, and
-        /// nothing is registered.
+        /// Extra buttons are created hidden and alternate between groups: even indexes go to
+        /// group1, odd ones to group2. For example, index 2 goes to group1 and index 3 to group2.
         /// </summary>
-        private Bitmap setImageLifetimeServiceSponsor(Bitmap image)
+        private void InitializeComponent()
         {
-            
-            ILease lease = (ILease)image.GetLifetimeService();
-            if (lease != null)
-                lease.Register(new ResourceSponsor());
-            return image;
-        }
-
-        #endregion
-
-        #region Interface's ribbon methods
-        /// <summary>
-        /// '#update.label' is stored as 'update!label', replacing any earlier value. The 'update'
-        /// control is then invalidated so Office re-reads it.
-        /// </summary>
-        public void Set(string key, string val)
-        {
-            this.binding.AddOrUpdate(this.getIdFromKey(key) + "!" + this.getTypeFromKey(key),
-                k => val,
-                (k, v) => v = val
-                );
-            if (this.RibbonUI != null)
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(Ribbon));
+            this.peTab = this.Factory.CreateRibbonTab();
+            this.group1 = this.Factory.CreateRibbonGroup();
+            this.group2 = this.Factory.CreateRibbonGroup();
+            this.groupUpdate = this.Factory.CreateRibbonGroup();
+            this.mypolls = this.Factory.CreateRibbonButton();
+            this.logout = this.Factory.CreateRibbonButton();
+            this.login = this.Factory.CreateRibbonButton();
+            this.settingsButton = this.Factory.CreateRibbonButton();
+            this.aboutButton = this.Factory.CreateRibbonButton();
+            this.buttonUpdate = this.Factory.CreateRibbonButton();
+            this.peTab.SuspendLayout();
+            this.group1.SuspendLayout();
+            this.group2.SuspendLayout();
+            this.groupUpdate.SuspendLayout();
+            // 
+            // peTab
+            // 
+            this.peTab.Groups.Add(this.group1);
+            this.peTab.Groups.Add(this.group2);
+            this.peTab.Groups.Add(this.groupUpdate);
+            this.peTab.Label = "JalvoRio";
+            this.peTab.Name = "peTab";
+            // 
+            // group1
+            // 
+            this.group1.Items.Add(this.mypolls);
+            this.group1.Name = "group1";
+            // 
+            // group2
+            // 
+            this.group2.Items.Add(this.logout);
+            this.group2.Items.Add(this.login);
+            this.group2.Items.Add(this.settingsButton);
+            this.group2.Items.Add(this.aboutButton);
+            this.group2.Name = "group2";
+            // 
+            // groupUpdate
+            // 
+            this.groupUpdate.Items.Add(this.buttonUpdate);
+            this.groupUpdate.Name = "groupUpdate";
+            this.groupUpdate.Visible = false;
+            // 
+            // mypolls
+            // 
+            this.mypolls.ControlSize = RibbonControlSize.RibbonControlSizeLarge;
+            this.mypolls.Image = (Image)resources.GetObject("mypolls.Image");
+            this.mypolls.Label = "Insert Poll Slide";
+            this.mypolls.Name = "mypolls";
+            this.mypolls.ScreenTip = "Insert a poll";
+            this.mypolls.ShowImage = true;
+            this.mypolls.SuperTip = "Insert a poll from your My Polls list";
+            this.mypolls.Click += new RibbonControlEventHandler(this.mypolls_Click);
+            // 
+            // logout
+            // 
+            this.logout.ControlSize = RibbonControlSize.RibbonControlSizeLarge;
+            this.logout.Image = (Image)resources.GetObject("logout.Image");
+            this.logout.Label = "Log& Out";
+            this.logout.Name = "logout";
+            this.logout.ScreenTip = "Log out of JalvoRio";
+            this.logout.ShowImage = true;
+            this.logout.Visible = false;
+            this.logout.Click += new RibbonControlEventHandler(this.logout_Click);
+            // 
+            // login
+            // 
+            this.login.ControlSize = RibbonControlSize.RibbonControlSizeLarge;
+            this.login.Image = (Image)resources.GetObject("login.Image");
+            this.login.Label = "Log In";
+            this.login.Name = "login";
+            this.login.ScreenTip = "Log into JalvoRio";
+            this.login.ShowImage = true;
+            this.login.Click += new RibbonControlEventHandler(this.login_Click);
+            // 
+            // settingsButton
+            // 
+            this.settingsButton.ControlSize = RibbonControlSize.RibbonControlSizeLarge;
+            this.settingsButton.Image = Properties.Resources.gear;
+            this.settingsButton.Label = "Network Settings";
+            this.settingsButton.Name = "settingsButton";
+            this.settingsButton.ScreenTip = "Configure proxy settings";
+            this.settingsButton.ShowImage = true;
+            this.settingsButton.Click += new RibbonControlEventHandler(this.settingsButton_Click);
+            // 
+            // aboutButton
+            // 
+            this.aboutButton.ControlSize = RibbonControlSize.RibbonControlSizeLarge;
+            this.aboutButton.Image = Properties.Resources.about;
+            this.aboutButton.Label = "About";
+            this.aboutButton.Name = "aboutButton";
+            this.aboutButton.ScreenTip = "About BririRia Presenter";
+            this.aboutButton.ShowImage = true;
+            this.aboutButton.Click += new RibbonControlEventHandler(this.aboutButton_Click);
+            // 
+            // buttonUpdate
+            // 
+            this.buttonUpdate.ControlSize = RibbonControlSize.RibbonControlSizeLarge;
+            this.buttonUpdate.Image = Properties.Resources.update;
+            this.buttonUpdate.Label = "Update";
+            this.buttonUpdate.Name = "buttonUpdate";
+            this.buttonUpdate.ScreenTip = "An update is available. Click to install.";
+            this.buttonUpdate.ShowImage = true;
+            this.buttonUpdate.Click += new RibbonControlEventHandler(this.buttonUpdate_Click);
+            // 
+            // extraButtons
+            // 
+            this.extraButtons = new RibbonButton[EXTRABUTTON];
+            for (int i = 0; i < EXTRABUTTON; i++)
             {
-                this.RibbonUI.InvalidateControl(getIdFromKey(key));
+                this.extraButtons[i] = this.Factory.CreateRibbonButton();
+                this.extraButtons[i].Visible = false;
+                if (i % 2 == 0)
+                {
+                    this.group1.Items.Add(this.extraButtons[i]);
+                }
+                else
+                {
+                    this.group2.Items.Add(this.extraButtons[i]);
+                }
             }
+            // 
+            // Ribbon
+            // 
+            this.Name = "Ribbon";
+            this.RibbonType = "Microsoft.PowerPoint.Presentation";
+            this.Tabs.Add(this.peTab);
+            this.Load += new RibbonUIEventHandler(this.Ribbon1_Load);
+            this.peTab.ResumeLayout(false);
+            this.peTab.PerformLayout();
+            this.group1.ResumeLayout(false);
+            this.group1.PerformLayout();
+            this.group2.ResumeLayout(false);
+            this.group2.PerformLayout();
+            this.groupUpdate.ResumeLayout(false);
+            this.groupUpdate.PerformLayout();
         }
-
-        public void Set(string key, bool val)
-        {
-            this.binding.AddOrUpdate(this.getIdFromKey(key) + "!" + this.getTypeFromKey(key),
-                k => val,
-                (k, v) => v = val
-                );
-            if (this.RibbonUI != null)
-            {
-                this.RibbonUI.InvalidateControl(getIdFromKey(key));
-            }
-        }
-
-        public void Set(string key, Bitmap val)
-        {
-            this.setImageLifetimeServiceSponsor(val);
-            this.binding.AddOrUpdate(this.getIdFromKey(key) + "!" + this.getFunctionFromKey(key),
-                k => val,
-                (k, v) => v = val
-                );
-            if (this.RibbonUI != null)
-            {
-                this.RibbonUI.InvalidateControl(getIdFromKey(key));
-            }
-        }
-
-        /// <summary>
-        /// Stored under 'id?function', e.g. '#update.onclick' becomes 'update?onclick'. No
-        /// invalidation, since an action changes nothing displayed.
-        /// </summary>
-        public void Set(string key, Action predicate)
-        {
-            this.binding.AddOrUpdate(this.getIdFromKey(key) + "?" + this.getFunctionFromKey(key),
-                k => predicate,
-                (k, v) => v = predicate
-                );
-        }
-
-        /// <summary>
-        /// A missing key leaves val null.
-        /// </summary>
-        public void Get(string key, out string val)
-        {
-            object val2;
-            Ribbon.Instance.binding.TryGetValue(key, out val2);
-            val = (string)val2;
-        }
-
-        /// <summary>
-        /// A missing key makes the unboxing of null throw NullReferenceException.
-        /// </summary>
-        public void Get(string key, out bool val)
-        {
-            object val2;
-            Ribbon.Instance.binding.TryGetValue(key, out val2);
-            val = (bool)val2;
-        }
-
-        public void Get(string key, out Bitmap image)
-        {
-            object image2;
-            Ribbon.Instance.binding.TryGetValue(key, out image2);
-            image = (Bitmap)image2;
-        }
-
-        public void Get(string key, out Action predicate)
-        {
-            object predicate2;
-            Ribbon.Instance.binding.TryGetValue(key, out predicate2);
-            predicate = (Action)predicate2;
-        }
-
-        #endregion
     }
 }
