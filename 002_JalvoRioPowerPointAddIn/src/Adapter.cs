@@ -63,8 +63,7 @@ namespace JalvoRio.PowerPointAddIn
         /// </summary>
         private void initializeLogging()
         {
-            var traceFile =
-                this.tracer = new FileLogTraceListener(logName)
+            this.tracer = new FileLogTraceListener(logName)
                 {
                     DiskSpaceExhaustedBehavior = DiskSpaceExhaustedOption.DiscardMessages,
                     Append = true,
@@ -135,7 +134,7 @@ namespace JalvoRio.PowerPointAddIn
             {
                 // Shadow copying runs the domain from copies, so the files under path stay
                 // unlocked and can be replaced while loaded.
-                var cint = new AppDomainSetup()
+                var domainSetup = new AppDomainSetup()
                 {
                     ShadowCopyFiles = "true",
                     ShadowCopyDirectories = path,
@@ -149,7 +148,7 @@ namespace JalvoRio.PowerPointAddIn
                 // Loadup
                 evidence.AddHostEvidence(new Zone(SecurityZone.MyComputer));
                 // Permissions come from the standard sandbox for the MyComputer zone.
-                domain = AppDomain.CreateDomain(appDomainName, null, cint, SecurityManager.GetStandardSandbox(evidence));
+                domain = AppDomain.CreateDomain(appDomainName, null, domainSetup, SecurityManager.GetStandardSandbox(evidence));
                 Trace.TraceInformation("Starting AppDomain {0}\nBase: {1}\n {2}\n", domain.FriendlyName, domain.BaseDirectory, domain.ToString());
 
 
