@@ -393,8 +393,7 @@ namespace JalvoRio.PowerPointAddIn
         {
             Trace.TraceInformation("Startup adapter");
 
-            IntPtr application = IntPtr.Zero;
-            application = Marshal.GetIUnknownForObject(Globals.ThisAddIn.Application);
+            IntPtr application = Marshal.GetIUnknownForObject(Globals.ThisAddIn.Application);
             IntPtr addIn = Marshal.GetIUnknownForObject(this);
 
             IntPtr ribbonFactory = IntPtr.Zero;
@@ -422,8 +421,6 @@ namespace JalvoRio.PowerPointAddIn
             }
 
             Adapter.Setup(addIn, ribbonFactory, tabs.ToArray(), groups.ToArray(), controls.ToArray());
-
-            IAdaptee jalvoRioRibbon = Adapter.AdapteeRibbon;
 
             // Click handlers are wrapped only after Setup, because the component assigns them
             // during Setup.
