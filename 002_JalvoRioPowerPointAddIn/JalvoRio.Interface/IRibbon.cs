@@ -11,10 +11,10 @@ namespace JalvoRio.Interface
         void Set(string key, string val);
         void Set(string key, bool val);
         void Set(string key, Bitmap val);
-        void Set(string key, Action predicate);
+        void Set(string key, Action action);
         void Get(string key, out string val);
         void Get(string key, out bool val);
         void Get(string key, out Bitmap image);
-        void Get(string key, out Action predicate);
+        void Get(string key, out Action action);
     }
 }

@@ -293,12 +293,12 @@ namespace JalvoRio.PowerPointAddIn.CustomUI
             catch (XmlException e)
             {
                 Trace.TraceError("XmlDocumentValidationExample.XmlException: {0}", e.Message);
-                return false; ;
+                return false;
             }
             catch (XmlSchemaValidationException e)
             {
                 Trace.TraceError("XmlDocumentValidationExample.XmlSchemaValidationException: {0}", e.Message);
-                return false; ;
+                return false;
             }
             catch (Exception e)
             {
@@ -389,11 +389,11 @@ namespace JalvoRio.PowerPointAddIn.CustomUI
         /// Stored under 'id?function', e.g. '#update.onclick' becomes 'update?onclick'. No
         /// invalidation, since an action changes nothing displayed.
         /// </summary>
-        public void Set(string key, Action predicate)
+        public void Set(string key, Action action)
         {
             this.binding.AddOrUpdate(this.getIdFromKey(key) + "?" + this.getFunctionFromKey(key),
-                k => predicate,
-                (k, v) => v = predicate
+                k => action,
+                (k, v) => v = action
                 );
         }
 
@@ -424,11 +424,11 @@ namespace JalvoRio.PowerPointAddIn.CustomUI
             image = (Bitmap)image2;
         }
 
-        public void Get(string key, out Action predicate)
+        public void Get(string key, out Action action)
         {
-            object predicate2;
-            Ribbon.Instance.binding.TryGetValue(key, out predicate2);
-            predicate = (Action)predicate2;
+            object action2;
+            Ribbon.Instance.binding.TryGetValue(key, out action2);
+            action = (Action)action2;
         }
 
         #endregion
