@@ -45,18 +45,18 @@ namespace JalvoRio.PowerPointAddIn
                     {
                         object properties = button.GetType().GetField("properties", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button);
                         FieldInfo controlActionField = properties.GetType().GetField("controlAction", BindingFlags.Instance | BindingFlags.NonPublic);
-                        object myClickEvent = controlActionField.GetValue(properties);
-                        if (myClickEvent != null)
+                        object clickHandler = controlActionField.GetValue(properties);
+                        if (clickHandler != null)
                         {
                             // The existing click handler is replaced by a wrapper that calls it
                             // with null event args and traces any exception instead of passing it
                             // on.
-                            button.Click -= (RibbonControlEventHandler)myClickEvent;
+                            button.Click -= (RibbonControlEventHandler)clickHandler;
                             button.Click += (object o, RibbonControlEventArgs args) =>
                             {
                                 try
                                 {
-                                    ((MulticastDelegate)myClickEvent).DynamicInvoke(new object[] { o, null });
+                                    ((MulticastDelegate)clickHandler).DynamicInvoke(new object[] { o, null });
                                 }
                                 catch (Exception ex)
                                 {
@@ -193,9 +193,8 @@ namespace JalvoRio.PowerPointAddIn
             {
                 if (Globals.ThisAddIn.Adapter != null)
                 {
-                    Properties.Settings settings = Properties.Settings.Default;
                     // About receives the inverse of the show_autoupdate setting.
-                    Globals.ThisAddIn.Adapter.AdapteeRibbon.About(!settings.show_autoupdate);
+                    Globals.ThisAddIn.Adapter.AdapteeRibbon.About(!Properties.Settings.Default.show_autoupdate);
                 }
             }
             catch (Exception ex)
