@@ -261,8 +261,7 @@ namespace JalvoRio.AwesomiumContainer {
         /// Mainly called at the start of the slideshow. If the user has a session in the plugin (as cookie) then
         /// we want to make sure that it is used on the website.
         public void SessionValueFromKey(CookieInfo info) {
-            List<KeyValuePair<string, Cookie>> allCookies   = null;
-            allCookies                      = ParseCookies(info.Domain);
+            List<KeyValuePair<string, Cookie>> allCookies   = ParseCookies(info.Domain);
             var cb = callbackProxy;
             Dispatcher.CurrentDispatcher.BeginInvoke((Action)(() => {
                 if (string.IsNullOrEmpty(info.Name)) {
@@ -425,7 +424,7 @@ namespace JalvoRio.AwesomiumContainer {
                     foreach (var browser in browsers) {
                         if (saveForLaterUse) {
                             if (browserPool.Count < BrowserPoolSize) {
-                                ((BrowserWindow)browser).OffScreenHide();
+                                browser.OffScreenHide();
                                 browserPool.Add(browser);
                             } else {
                                 browser.Destroy();
@@ -561,9 +560,8 @@ namespace JalvoRio.AwesomiumContainer {
         }
 
         public void HandleError(object e, ErrorEventArgs args) {
-             var proxy      = callbackProxy;
-             proxy.HandleBrowserError(args.url, args.errorCode, args.embedId);
-         }
+            callbackProxy.HandleBrowserError(args.url, args.errorCode, args.embedId);
+        }
 
         // Create the remote control window and load the remote control html.
         // If had already been created then refresh it.

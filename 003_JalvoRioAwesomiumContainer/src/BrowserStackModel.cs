@@ -124,8 +124,7 @@ namespace JalvoRio.AwesomiumContainer
             }
             if (tabsCache.ContainsKey(url))
             {
-                int i = tabsCache[url];
-                return i;
+                return tabsCache[url];
             }
             return -1;
         }
